@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class GenericSingleton<T> : MonoBehaviour where T : Component
+{
+    private static T instance;
+
+    public static T Instance
+    {
+        get
+        {
+            // The object cast compares references directly and skips Unity's destroyed-object
+            // check. A destroyed instance is therefore returned as is.
+            if ((object)instance == null)
+            {
+                instance = FindObjectOfType<T>();
+                if ((object)instance == null)
+                {
+                    // A fresh object is created if none exists in the scene, so Instance is never
+                    // null.
+                    GameObject t_Obj = new GameObject();
+                    t_Obj.name = typeof(T).Name;
+                    instance = t_Obj.AddComponent<T>();
+                }
+            }
+            return (T)(object)instance;
+        }
+    }
+
+    public virtual void Awake()
+    {
+        // The first Awake claims the slot and later duplicates destroy themselves. An instance
+        // created earlier by the getter also counts as the first.
+        if (instance == null)
+        {
+            instance = this as T;
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
+
+    }
+}
