@@ -123,9 +123,8 @@ public class EnemyAi : MonoBehaviour
     #region -----Unity-----
 
     /// <summary>
-    /// Re-running Start on enable re-caches startPos and startRot from the current transform. A
-    /// guard that is re-enabled therefore resets to where it was disabled, not to where it first
-    /// spawned.
+    /// Re-running Start on enable refreshes the cached objects; startPos and startRot are cached
+    /// only on the first run, so a reset returns the guard to where it first spawned.
     /// </summary>
     private void OnEnable()
     {
@@ -158,9 +157,8 @@ public class EnemyAi : MonoBehaviour
         // The idle pose comes only from the PlayQueued call above it.
         SelectAnimation(0);        
 
-        // This caches a world-space Y. Later it is added to the body position as if it were a
-        // height offset.
-        eyeSightPosY = EyeSight.transform.position.y;
+        // The eye's height above the guard, added to the body position when casting the sight ray.
+        eyeSightPosY = EyeSight.transform.position.y - mTransform.position.y;
     }
 
     void StartGetObjects()
@@ -172,6 +170,8 @@ public class EnemyAi : MonoBehaviour
         if (mTransform == null)
         {
             mTransform = transform;
+            startPos = mTransform.position;
+            startRot = mTransform.rotation;
         }
 
         if (mRigidbody == null && GetComponent<Rigidbody>())
@@ -191,9 +191,6 @@ public class EnemyAi : MonoBehaviour
         {
             mAnimation = GetComponent<Animation>();
         }
-
-        startPos = mTransform.position;
-        startRot = mTransform.rotation;
 
         if (EyeSight == null)
         {

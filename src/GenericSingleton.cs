@@ -8,9 +8,8 @@ public class GenericSingleton<T> : MonoBehaviour where T : Component
     {
         get
         {
-            // The object cast compares references directly and skips Unity's destroyed-object
-            // check. A destroyed instance is therefore returned as is.
-            if ((object)instance == null)
+            // Unity's null check, so an instance destroyed with its scene is looked up again.
+            if (instance == null)
             {
                 instance = FindObjectOfType<T>();
                 if ((object)instance == null)

@@ -161,8 +161,7 @@ public class ImgRainEffect : MonoBehaviour
         timerNotRaining = Random.Range(RainStopTimeRange.x, RainStopTimeRange.y);
 
         rImgRain.color = InitialColor;
-        // A zero-sized UV rect samples a single texel until the next rain spell.
-        rImgRain.uvRect = new Rect(new Vector2(0f, 0f), new Vector2(0f, 0f));
+        rImgRain.uvRect = new Rect(new Vector2(0f, 0f), new Vector2(1f, 1f));
         rImgRain.enabled = false;
     }
 

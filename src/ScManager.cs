@@ -157,14 +157,11 @@ public class ScManager : GenericSingleton<ScManager>
     {
         AudioSource[] audioSrcs = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
 
-        // Appends the full scene list whenever it grew, so sources already stored are added again
-        // as duplicates; the list never shrinks when sources are destroyed.
-        if (allAudioSources.Count < audioSrcs.Length)
+        // Rebuilt from the scene's current sources, so each is listed once and destroyed ones drop out.
+        allAudioSources.Clear();
+        for (int i = 0; i < audioSrcs.Length; i++)
         {
-            for (int i = 0; i < audioSrcs.Length; i++)
-            {
-                allAudioSources.Add(audioSrcs[i]);
-            }
+            allAudioSources.Add(audioSrcs[i]);
         }
     }
 
@@ -342,7 +339,7 @@ public class ScManager : GenericSingleton<ScManager>
         // Recounts and resets enemies so a restart without reselecting begins with full health and
         // a full count; enemies are re-enabled before FncResetEnemy is called on them.
         enemiesRemaining = totalEnemyCount = tSelectedEnemyHolder.childCount;
-        // The headshot counter is not reset here, so it carries across missions.
+        enemyHeadShot = 0;
         for (int i = 0; i < enemiesRemaining; i++)
         {
             tSelectedEnemyHolder.GetChild(i).GetComponent<DamageManager>().FncResetHealth();

@@ -3,8 +3,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Fades an image from its starting colour toward FinalColor, then hides its object; the colour is
-/// restored on each enable.
+/// Fades an image from its starting colour toward FinalColor, then hides or destroys its object as
+/// DestroyMethod says; the colour is restored on each enable.
 /// </summary>
 public class UiFader : MonoBehaviour
 {
@@ -20,9 +20,6 @@ public class UiFader : MonoBehaviour
         Unscaled
     }
 
-    /// <summary>
-    /// DestroyMethod is never read here; the object is always hidden, never destroyed.
-    /// </summary>
     public DestroyMethods DestroyMethod;
     public TimerTypes TimerType;
 
@@ -59,7 +56,14 @@ public class UiFader : MonoBehaviour
         if (img.color.a <= MinFadeToClearColor)
         {
             img.color = Color.clear;
-            img.gameObject.SetActive(false);
+            if (DestroyMethod == DestroyMethods.Destroy)
+            {
+                Destroy(img.gameObject);
+            }
+            else
+            {
+                img.gameObject.SetActive(false);
+            }
         }
 
         FadeOut();
