@@ -79,7 +79,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the most derived declaration of the named method, as the engine does by name.</summary>
-        public static void Call(Behaviour target, string method, params object[] args)
+        internal static void Call(Behaviour target, string method, params object[] args)
         {
             for (Type t = target.GetType(); t != typeof(Behaviour); t = t.BaseType)
             {
