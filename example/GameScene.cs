@@ -24,19 +24,19 @@ public class GameScene
         return go;
     }
 
-    static T Box<T>(GameObject go, Vector3 center, Vector3 size) where T : Collider
+    static BoxCollider Box(GameObject go, Vector3 center, Vector3 size)
     {
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.center = center;
         box.size = size;
-        return box as T;
+        return box;
     }
 
     public static GameScene Build()
     {
         var s = new GameScene();
         s.Player = Node("Player", null, Vector3.zero, Tags.Player);
-        Box<Collider>(s.Player, new Vector3(0f, 1f, 0f), new Vector3(1f, 2f, 1f));
+        Box(s.Player, new Vector3(0f, 1f, 0f), new Vector3(1f, 2f, 1f));
         s.Player.AddComponent<FPSController>();
         s.Player.AddComponent<DamageHandler>();
         s.RtsCamera = Node("RtsCamera", null, new Vector3(0f, 50f, -40f), Tags.RtsCamera);
@@ -106,7 +106,7 @@ public class GameScene
     public static EnemyAi Guard(Transform holder, Vector3 position, EnemyAi.EnemyTypes type)
     {
         GameObject guard = Node("Guard_" + type, holder, position, Tags.Enemy);
-        Box<Collider>(guard, new Vector3(0f, 1f, 0f), new Vector3(1f, 2f, 1f));
+        Box(guard, new Vector3(0f, 1f, 0f), new Vector3(1f, 2f, 1f));
         guard.AddComponent<Rigidbody>();
         guard.AddComponent<Animator>();
         guard.AddComponent<DamageManager>();
@@ -117,7 +117,7 @@ public class GameScene
 
         GameObject eye = Node("EyeSight", guard.transform, position + new Vector3(0f, 1.6f, 0f));
         eye.layer = LayerMask.NameToLayer(Layers.EnemyEyeSight);
-        Box<Collider>(eye, Vector3.zero, new Vector3(80f, 40f, 80f)).isTrigger = true;
+        Box(eye, Vector3.zero, new Vector3(80f, 40f, 80f)).isTrigger = true;
         eye.AddComponent<EnemyEyeSight>();
 
         GameObject spawner = Node("BulletSpawner", guard.transform, position + new Vector3(0f, 1.5f, 0.5f));

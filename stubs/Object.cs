@@ -32,7 +32,7 @@ namespace UnityEngine
         {
             var map = new Dictionary<Object, Object>();
             GameObject clone = original.Copy(null, map);
-            foreach (Component c in map.Values.OfType<Component>())
+            foreach (Component c in map.Values.OfType<Component>().Where(c => !(c is Transform)))
                 foreach (FieldInfo f in EngineLoop.Fields(c.GetType()))
                     if (f.GetValue(c) is Object o && map.TryGetValue(o, out Object mapped)) f.SetValue(c, mapped);
             clone.name = original.name + "(Clone)";
