@@ -203,16 +203,25 @@ public class EffectTests
     [Fact]
     public void TouchDragTurnsTheViewWithinTheLevelLimits()
     {
-        GameScene s = Play.Started();
+        GameScene s = Play.Scene();
+        s.Levels.transform.GetChild(0).GetComponent<LevelHandler>().PlayerPos.rotation = Quaternion.Euler(0f, 90f, 0f);
+        s.Map.FncBtnPress(s.LevelButtons[0]);
+        s.ScManager.FncStartLevel();
         GameObject pad = Ui("TouchPad");
         TouchPad touchPad = pad.AddComponent<TouchPad>();
         pad.SetActive(true);
+        Play.Frames(1f / 60f);
+        Assert.True(Vector3.right == s.Player.transform.forward);
         touchPad.OnDrag(new PointerEventData { delta = new Vector2(200f, 100f) });
         Play.Frames(1f / 60f);
-        Assert.True(Quaternion.Euler(-5f, 10f, 0f) * Vector3.forward == s.Player.transform.forward);
+        Assert.True(Quaternion.Euler(-5f, 100f, 0f) * Vector3.forward == s.Player.transform.forward);
         touchPad.OnDrag(new PointerEventData { delta = new Vector2(2000f, -2000f) });
         Play.Frames(1f / 60f);
-        Assert.True(Quaternion.Euler(20f, 45f, 0f) * Vector3.forward == s.Player.transform.forward);
+        Assert.True(Quaternion.Euler(20f, 135f, 0f) * Vector3.forward == s.Player.transform.forward);
+        s.ScManager.FncBackToMap();
+        s.ScManager.FncStartLevel();
+        Play.Frames(1f / 60f);
+        Assert.True(Vector3.right == s.Player.transform.forward);
     }
 
     [Fact]
