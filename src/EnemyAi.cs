@@ -211,13 +211,6 @@ public class EnemyAi : MonoBehaviour
             {
                 coverPositions[i] = CoverPointsHolder.GetChild(i).position;
             }
-
-            if (coverPositions.Length > 0)
-            {
-                // Pre-selecting cover point 0 makes selectedCoverPosition non-zero.
-                // PlayerInSightAction then skips the search and heads straight for it.
-                selectedCoverPosition = coverPositions[0];
-            }
         }
 
         // Mask of every layer except EnemyEyeSight, so sight rays pass through the guards' own
@@ -416,11 +409,14 @@ public class EnemyAi : MonoBehaviour
         }
         else if (EnumEnemyState == EnemyStates.Alert)
         {
-            // Runs before FollowPath so that a switch to Stationary or a new cover target takes
-            // effect this frame. FollowPath then overwrites targetPosition with the route point.
+            // Runs first so that a switch to Stationary or a new cover target takes effect this
+            // frame. Only a guard that cannot take cover keeps to its route.
             PlayerInSightAction();
 
-            FollowPath();
+            if (!CanCover || !CoverPointsHolder)
+            {
+                FollowPath();
+            }
             RotateCharacter();
             FindDirection();
             SelectAnimation(2);

@@ -163,6 +163,9 @@ public class ImgRainEffect : MonoBehaviour
         rImgRain.color = InitialColor;
         rImgRain.uvRect = new Rect(new Vector2(0f, 0f), new Vector2(1f, 1f));
         rImgRain.enabled = false;
+
+        mAudioSource.volume = 0f;
+        mAudioSource.Stop();
     }
 
     /// <summary>

@@ -135,15 +135,18 @@ public class EffectTests
     }
 
     [Fact]
-    public void RainSwitchedOffResetsToAFullSizeRect()
+    public void RainSwitchedOffResetsToAFullSizeRectAndStopsTheSound()
     {
         GameScene s = Play.Started();
         ImgRainEffect rain = Rain(s, null);
         RawImage img = rain.GetComponent<RawImage>();
+        AudioSource audio = rain.GetComponent<AudioSource>();
         Play.Frames(3f);
+        Assert.True(audio.isPlaying && audio.volume > 0f);
         PlayerPrefs.SetInt(Prefs.TglRain, 0);
         Play.Frames(1f / 60f);
-        Assert.False(img.enabled);
+        Assert.False(img.enabled || audio.isPlaying);
+        Assert.Equal(0f, audio.volume);
         Assert.Equal(rain.InitialColor, img.color);
         Assert.Equal(new[] { 0f, 0f, 1f, 1f }, new[] { img.uvRect.x, img.uvRect.y, img.uvRect.width, img.uvRect.height });
         PlayerPrefs.SetInt(Prefs.TglRain, 1);

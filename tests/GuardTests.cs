@@ -146,18 +146,16 @@ public class GuardTests
                 Transform covers = null;
                 EnemyAi guard = AlertedPatrol(seed, (s, g) =>
                 {
-                    // The first cover point stands at the origin, which the guard treats as none chosen yet.
                     covers = GameScene.Node("Covers", null, Vector3.zero).transform;
-                    foreach (Vector3 p in new[] { Vector3.zero, new Vector3(-30f, 0f, 50f), new Vector3(-50f, 0f, 80f), new Vector3(-5f, 0f, 85f) })
+                    foreach (Vector3 p in new[] { new Vector3(-30f, 0f, 80f), new Vector3(-36f, 0f, 55f), new Vector3(-50f, 0f, 80f), new Vector3(-5f, 0f, 85f) })
                         GameScene.Node(Tags.CoverPoint, covers, p);
-                    g.Route = null;
                     g.CanCover = true;
                     g.CoverPointsHolder = covers;
                     g.EnumTakingCoverMethod = method;
                     g.RunSpeed = 600f;
                 });
                 Play.Frames(8f);
-                int near = Enumerable.Range(1, 3).Single(i => Vector3.Distance(covers.GetChild(i).position, guard.transform.position) < 3f);
+                int near = Enumerable.Range(0, 4).Single(i => Vector3.Distance(covers.GetChild(i).position, guard.transform.position) < 3f);
                 Assert.Equal(EnemyAi.EnemyTypes.Stationary, guard.EnumEnemyType);
                 chosen[method].Add(near);
             }
