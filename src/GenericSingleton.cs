@@ -28,12 +28,12 @@ public class GenericSingleton<T> : MonoBehaviour where T : Component
     public virtual void Awake()
     {
         // The first Awake claims the slot and later duplicates destroy themselves. An instance
-        // created earlier by the getter also counts as the first.
+        // that the getter found or created earlier counts as the first, and keeps its place.
         if (instance == null)
         {
             instance = this as T;
         }
-        else
+        else if (instance != this)
         {
             Destroy(gameObject);
         }
