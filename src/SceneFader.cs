@@ -107,18 +107,20 @@ public class SceneFader : MonoBehaviour {
         sceneName = scName;
 
         isSceneEnding = true;
-        // Loading starts at once alongside the fade to black, so the new scene may activate before
-        // the screen is fully black.
+        // Loading starts at once alongside the fade to black; the new scene activates only once the
+        // screen is black.
         StartCoroutine(LoadNewScene(sceneName));
     }
 
     IEnumerator LoadNewScene(string sceneName)
     {
         AsyncOperation async = SceneManager.LoadSceneAsync(sceneName);
+        async.allowSceneActivation = false;
 
         while (async.isDone == false)
         {
             loadingProgress = async.progress;
+            async.allowSceneActivation = !isSceneEnding;
 
             // Image rotation
             ImgLoadingScene.rectTransform.Rotate(Vector3.forward, 50f);

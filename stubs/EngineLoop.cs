@@ -152,6 +152,7 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
+        public bool allowSceneActivation { get; set; } = true;
         internal string SceneName;
         internal float Elapsed;
     }
@@ -200,7 +201,7 @@ namespace UnityEngine.SceneManagement
             {
                 op.Elapsed += unscaledDeltaTime;
                 op.progress = Mathf.Clamp01(op.Elapsed / AsyncLoadSeconds);
-                if (op.Elapsed < AsyncLoadSeconds) continue;
+                if (op.Elapsed < AsyncLoadSeconds || !op.allowSceneActivation) continue;
                 loading.Remove(op);
                 op.isDone = true;
                 LoadScene(op.SceneName);

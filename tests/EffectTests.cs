@@ -33,6 +33,18 @@ public class EffectTests
         SceneManager.sceneLoaded -= onLoaded;
         Assert.Equal(Scenes.Scene2, loaded);
         Assert.False(s.SceneFader || s.ScManager);
+
+        // A scene that loads in half a second still waits for the fade to black.
+        s = Play.Scene();
+        Play.Frames(3f);
+        SceneManager.AsyncLoadSeconds = 0.5f;
+        s.SceneFader.FncLoadScene(Scenes.Scene2);
+        Play.Frames(1f);
+        bool shownWhileFading = s.SceneFader;
+        Play.Frames(1.5f);
+        SceneManager.AsyncLoadSeconds = 3f;
+        Assert.True(shownWhileFading);
+        Assert.False(s.SceneFader);
     }
 
     [Fact]
