@@ -30,6 +30,7 @@ public class EnemyAi : MonoBehaviour
 
     private Vector3 startPos;
     private Quaternion startRot;
+    private EnemyTypes startEnemyType;
 
     private Transform player;
 
@@ -172,6 +173,7 @@ public class EnemyAi : MonoBehaviour
             mTransform = transform;
             startPos = mTransform.position;
             startRot = mTransform.rotation;
+            startEnemyType = EnumEnemyType;
         }
 
         if (mRigidbody == null && GetComponent<Rigidbody>())
@@ -612,11 +614,15 @@ public class EnemyAi : MonoBehaviour
 
                 if (!isGrounded)
                 {
-                    // Manual gravity only applies to CharacterController guards. fallvelocity is
-                    // never reset on landing, so it keeps its last value.
+                    // Manual gravity only applies to CharacterController guards. fallvelocity
+                    // starts again from 0 on landing.
                     fallvelocity -= 90 * GravityMult * Time.deltaTime;
                     moveDirection.y = fallvelocity;
                     Move(moveDirection * ForwardMoveSpeed * Time.deltaTime);
+                }
+                else
+                {
+                    fallvelocity = 0;
                 }
             }
 
@@ -763,9 +769,9 @@ public class EnemyAi : MonoBehaviour
         }
         if (mRigidbody)
         {
-            // The displacement already scaled by deltaTime is used as a velocity. Both bodies move
-            // if both components exist.
-            mRigidbody.velocity = targetPos;
+            // The displacement is for this frame, so the velocity is that displacement per second.
+            // Both bodies move if both components exist.
+            mRigidbody.velocity = Time.deltaTime > 0 ? targetPos / Time.deltaTime : Vector3.zero;
         }
     }
 
@@ -784,9 +790,17 @@ public class EnemyAi : MonoBehaviour
                 SelectAnimation(0);
             }
         }
+        else
+        {
+            // A guard that turned stationary on sight has no think time yet; it gets one here.
+            timerThink = UnityEngine.Random.Range(TimeThink.x, TimeThink.y);
+        }
     }
     void SelectShootingAnim()
     {
+        // Shooting poses are Animator parameters; a guard with only an Animation has none.
+        if (!mAnimator) { return; }
+
         StopAllAnimations();
 
         // 0 gives a crouched shot with rotation locked; 1 gives a standing shot that can still
@@ -796,8 +810,7 @@ public class EnemyAi : MonoBehaviour
         {//crouch or stand shoot anims.
             case 0:
                 mAnimator.SetBool(hashIdsScript.BoolCrouching, true);
-                // Rotation stays locked until a later standing pick, because nothing else sets
-                // this flag back to true.
+                // Rotation stays locked until a later standing pick or a reset.
                 isRotatingAllowed = false;
                 break;
             case 1:
@@ -1005,6 +1018,13 @@ public class EnemyAi : MonoBehaviour
 
         mRigidbody.velocity = new Vector3(0f, 0f, 0f);
         mRigidbody.angularVelocity = new Vector3(0f, 0f, 0f);
+
+        // A guard that took cover or turned stationary starts again as it spawned.
+        EnumEnemyType = startEnemyType;
+        isInCover = false;
+        selectedCoverPosition = Vector3.zero;
+        isRotatingAllowed = true;
+        fallvelocity = 0;
 
         FncPlayerOutOfSight();
         // Requires a DamageManager on the same object.

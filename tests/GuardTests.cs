@@ -40,6 +40,17 @@ public class GuardTests
         Play.Frames(1f / 60f);
         Assert.True(!guard.IsPlayerInSight && guard.EnumEnemyState == EnemyAi.EnemyStates.Casual);
         Assert.Equal("Casual", guard.GetComponent<MapMarker>().Marker.sprite.name);
+
+        // A guard with only an Animation keeps aiming when its shooting pose comes due.
+        s = Play.Scene();
+        EnemyAi legacy = GameScene.Guard(s.Levels.transform.GetChild(0).GetComponent<LevelHandler>().Enemy.transform, new Vector3(5f, 0f, 30f), EnemyAi.EnemyTypes.Stationary);
+        Object.Destroy(legacy.GetComponent<Animator>());
+        legacy.gameObject.AddComponent<Animation>();
+        Play.Frames(1f / 60f);
+        s.Map.FncBtnPress(s.LevelButtons[0]);
+        s.ScManager.FncStartLevel();
+        Play.Frames(6f);
+        Assert.Equal(EnemyAi.EnemyStates.Alert, legacy.EnumEnemyState);
     }
 
     static List<int> Visits(EnemyAi guard, float seconds)
@@ -65,9 +76,21 @@ public class GuardTests
             GameScene s = Play.Started();
             EnemyAi guard = s.PatrolGuards[0];
             guard.EnumRouteFollowMethod = method;
-            guard.WalkSpeed = 400f;
+            guard.WalkSpeed = 8f;
             Assert.Equal(order, Visits(guard, 9f).Take(order.Length));
         }
+
+        // A Rigidbody guard covers the same ground in a second at 30 and at 120 frames a second.
+        var walked = new List<float>();
+        foreach (int fps in new[] { 30, 120 })
+        {
+            EnemyAi guard = Play.Started().PatrolGuards[0];
+            guard.WalkSpeed = 2f;
+            Vector3 from = guard.transform.position;
+            for (int f = 0; f < fps; f++) EngineLoop.Step(1f / fps);
+            walked.Add(Vector3.Distance(from, guard.transform.position));
+        }
+        Assert.InRange(walked[1] / walked[0], 0.9f, 1.1f);
     }
 
     [Fact]
@@ -124,7 +147,14 @@ public class GuardTests
     [Fact]
     public void GuardWithoutCoverTurnsStationaryOnlyWithAClearLine()
     {
-        Assert.Equal(EnemyAi.EnemyTypes.Stationary, AlertedPatrol(1, (s, g) => { }).EnumEnemyType);
+        EnemyAi turned = AlertedPatrol(1, (s, g) => { });
+        Assert.Equal(EnemyAi.EnemyTypes.Stationary, turned.EnumEnemyType);
+        // It takes shooting poses, and a restart makes it the patrol guard it spawned as.
+        Animator animator = Anim(turned, out HashIds ids);
+        for (int i = 0; i < 600 && !animator.GetBool(ids.BoolCrouching) && !animator.GetBool(ids.BoolShooting); i++) Play.Frames(1f / 60f);
+        Assert.True(animator.GetBool(ids.BoolCrouching) ^ animator.GetBool(ids.BoolShooting));
+        GenericSingleton<ScManager>.Instance.FncStartLevel();
+        Assert.Equal(EnemyAi.EnemyTypes.Patrol, turned.EnumEnemyType);
         Assert.Equal(EnemyAi.EnemyTypes.Patrol, AlertedPatrol(1, (s, g) => Play.Wall(new Vector3(-15f, 5f, 30f), new Vector3(10f, 30f, 1f))).EnumEnemyType);
         // Standing at y = 10, the guard's sight ray leaves from 11.6: under a ledge that a ray from 21.6 would hit.
         Assert.Equal(EnemyAi.EnemyTypes.Stationary, AlertedPatrol(1, (s, g) =>
@@ -152,7 +182,7 @@ public class GuardTests
                     g.CanCover = true;
                     g.CoverPointsHolder = covers;
                     g.EnumTakingCoverMethod = method;
-                    g.RunSpeed = 600f;
+                    g.RunSpeed = 10f;
                 });
                 Play.Frames(8f);
                 int near = Enumerable.Range(0, 4).Single(i => Vector3.Distance(covers.GetChild(i).position, guard.transform.position) < 3f);
