@@ -235,5 +235,19 @@ public class MissionTests
 
         GameScene reloaded = Play.Scene();
         Assert.Same(reloaded.ScManager, GenericSingleton<ScManager>.Instance);
+
+        // Read by another script before its own Awake, the scene's singleton keeps its place.
+        GameObject early = GameScene.Node("Early", null, Vector3.zero);
+        early.AddComponent<ReadsTimersOnAwake>();
+        TimerManager timers = early.AddComponent<TimerManager>();
+        early.SetActive(true);
+        Play.Frames(0.1f);
+        Assert.True(timers);
+        Assert.Same(timers, GenericSingleton<TimerManager>.Instance);
+    }
+
+    class ReadsTimersOnAwake : MonoBehaviour
+    {
+        void Awake() => _ = GenericSingleton<TimerManager>.Instance;
     }
 }
