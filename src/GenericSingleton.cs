@@ -12,16 +12,16 @@ public class GenericSingleton<T> : MonoBehaviour where T : Component
             if (instance == null)
             {
                 instance = FindObjectOfType<T>();
-                if ((object)instance == null)
+                if (instance == null)
                 {
                     // A fresh object is created if none exists in the scene, so Instance is never
                     // null.
-                    GameObject t_Obj = new GameObject();
-                    t_Obj.name = typeof(T).Name;
-                    instance = t_Obj.AddComponent<T>();
+                    GameObject singletonObject = new GameObject();
+                    singletonObject.name = typeof(T).Name;
+                    instance = singletonObject.AddComponent<T>();
                 }
             }
-            return (T)(object)instance;
+            return instance;
         }
     }
 
