@@ -34,13 +34,11 @@ public class Test : MonoBehaviour
             {
                 // The saved count is 1-based, so 3 unlocked levels selects child 2. A missing key
                 // reads as 0, and GetChild(-1) throws.
-                var pos = LevelBtnsHolder.GetChild(PlayerPrefs.GetInt(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + "TotalLevelsUnlocked") -1 ).position;
-                targetPos = pos;
+                targetPos = LevelBtnsHolder.GetChild(PlayerPrefs.GetInt(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + "TotalLevelsUnlocked") -1 ).position;
             }
             else
             {
-                var pos = LevelBtnsHolder.GetChild(CurrentLevel - 1).position;
-                targetPos = pos;
+                targetPos = LevelBtnsHolder.GetChild(CurrentLevel - 1).position;
             }
 
             targetPos.y = RtsCamera.position.y;

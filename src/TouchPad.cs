@@ -21,14 +21,11 @@ public class TouchPad : MonoBehaviour, IDragHandler
     {
         if (GenericSingleton<ScManager>.Instance.IsMobile)
         {
-            Vector2 tmpVal = Vector2.zero;
-
-            tmpVal = dragDelta;
             // Only the last drag event of the frame is kept, then cleared, so the camera turns
             // only on frames with a fresh drag.
-            fpsMotor.Aim(new Vector2(tmpVal.x, tmpVal.y) * TouchSensMult);
+            fpsMotor.Aim(dragDelta * TouchSensMult);
 
-            dragDelta = new Vector2(0f, 0f);
+            dragDelta = Vector2.zero;
         }
     }
 
