@@ -62,7 +62,7 @@ public class EnemyAi : MonoBehaviour
     public Transform BulletSpawner;
     public float LifeTimeBullet = 3f;
     public float BulletSpread = 5f;
-    public Vector2 Offset = new Vector2(0f, 0f);
+    public Vector2 Offset = Vector2.zero;
 
     public Vector2 TimeThink = new Vector2(5f, 20f);
     public float Slip = 10f;
@@ -372,14 +372,14 @@ public class EnemyAi : MonoBehaviour
                 }
                 else
                 {
-                    targetPosition = player.transform.position;
+                    targetPosition = player.position;
                     RotateCharacter();
                     Shooting();
                 }
             }
             else
             {
-                targetPosition = player.transform.position;
+                targetPosition = player.position;
                 RotateCharacter();
                 Shooting();
             }
@@ -845,7 +845,7 @@ public class EnemyAi : MonoBehaviour
                     //change into stationary type to take cover and shoot at player
                     EnumEnemyType = EnemyTypes.Stationary;
                 }
-                else if (selectedCoverPosition == new Vector3(0, 0, 0))//look for cover position
+                else if (selectedCoverPosition == Vector3.zero)//look for cover position
                 {
                     LookForCoverPositions();
                 }
@@ -1016,8 +1016,8 @@ public class EnemyAi : MonoBehaviour
         mTransform.position = startPos;
         mTransform.rotation = startRot;
 
-        mRigidbody.velocity = new Vector3(0f, 0f, 0f);
-        mRigidbody.angularVelocity = new Vector3(0f, 0f, 0f);
+        mRigidbody.velocity = Vector3.zero;
+        mRigidbody.angularVelocity = Vector3.zero;
 
         // A guard that took cover or turned stationary starts again as it spawned.
         EnumEnemyType = startEnemyType;

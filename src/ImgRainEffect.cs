@@ -12,7 +12,7 @@ public class ImgRainEffect : MonoBehaviour
 
     [Space(5)]
     public Color InitialColor = new Color(1f, 1f, 1f, 0f);
-    public Color TargetColor = new Color(1f, 1f, 1f, 1f);
+    public Color TargetColor = Color.white;
     [Space(5)]
     public float FadeSpeed = 2f;
     public float MinOpacityVal = 0.05f;
@@ -161,7 +161,7 @@ public class ImgRainEffect : MonoBehaviour
         timerNotRaining = Random.Range(RainStopTimeRange.x, RainStopTimeRange.y);
 
         rImgRain.color = InitialColor;
-        rImgRain.uvRect = new Rect(new Vector2(0f, 0f), new Vector2(1f, 1f));
+        rImgRain.uvRect = new Rect(Vector2.zero, Vector2.one);
         rImgRain.enabled = false;
 
         mAudioSource.volume = 0f;

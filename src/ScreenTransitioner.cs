@@ -147,10 +147,10 @@ public class ScreenTransitioner : MonoBehaviour
     /// <summary>
     /// Passing false only stores the callback without starting a fade.
     /// </summary>
-    public void FncStartScreenTransition(FncDelegate fncScreenTransitionDelegate, bool isTranisitionStarting)
+    public void FncStartScreenTransition(FncDelegate fncScreenTransitionDelegate, bool isTransitionStarting)
     {
         FncScreenTransitionDelegate = fncScreenTransitionDelegate;
-        isScreenTransitionStarting = isTranisitionStarting;
+        isScreenTransitionStarting = isTransitionStarting;
     }
 
 }
